@@ -44,7 +44,7 @@ namespace Bumperball.Services
 
 			if( score >= 500 ) UnlockAchievment( 3 );
 
-			if( score >= 750 && reviveUsed ) UnlockAchievment( 5 );			
+			if( score >= 750 && reviveUsed ) UnlockAchievment( 4 );			
 		}
 
 		public static void CheckThemeAchievments( int themeId )

@@ -36,7 +36,7 @@ namespace Bumperball.UI.ThemeSelection
                     unlocked++;
             }
 
-            return unlocked == 19;
+            return unlocked == 20;
         }
     }
 
