@@ -223,8 +223,9 @@ namespace UnityEngine {
 
         public static IEnumerable<GameObject> Objects { get { return objects; } }
 
-        // Starts an empty scene: no objects, default gravity, no input.
+        // Starts an empty scene: no objects, default gravity, no input, time 0.
         public static void Clear() {
+            Time.time = 0;
             objects.Clear();
             routines.Clear();
             doomed.Clear();
