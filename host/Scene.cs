@@ -43,6 +43,12 @@ namespace Host {
             return obj;
         }
 
+        private static AudioSource Sound(string name, GameObject parent) {
+            AudioSource source = Make(name, parent, typeof(AudioSource)).GetComponent<AudioSource>();
+            source.clip = Resources.Load<AudioClip>("Sounds/" + name);
+            return source;
+        }
+
         private static Text Label(string name, GameObject parent) { return UI(name, parent, typeof(Text)).GetComponent<Text>(); }
 
         private static Text Text(string name) { return Find(name).GetComponent<Text>(); }
@@ -104,9 +110,7 @@ namespace Host {
             Wire(managers.GetComponent<CoinSpawner>(), "coinPrefab", coin);
             SoundsManager sounds = managers.GetComponent<SoundsManager>();
             foreach (FieldInfo field in typeof(SoundsManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(field => field.FieldType == typeof(AudioSource))) {
-                AudioSource source = Make(field.Name, managers, typeof(AudioSource)).GetComponent<AudioSource>();
-                source.clip = Resources.Load<AudioClip>("Sounds/" + field.Name);
-                field.SetValue(sounds, source);
+                field.SetValue(sounds, Sound(field.Name, managers));
             }
 
             GameObject camera = Make("Main Camera", null, typeof(Camera), typeof(CameraController));
@@ -179,10 +183,10 @@ namespace Host {
             ThemeUnlockAnimation unlockAnimation = Wire(unlock.GetComponent<ThemeUnlockAnimation>(), "machineAnimator", machine.GetComponent<Animator>(),
                 "ballAnimator", unlockBall.GetComponent<Animator>(), "mask", Hidden(UI("mask", unlock)), "glass", UI("glass", machine, typeof(Image)),
                 "balls", UI("balls", machine, typeof(Image)), "rewardBall", reward, "defaultText", Label("unlockTextDef", unlock).gameObject,
-                "freeText", Hidden(Label("unlockTextFirst", unlock).gameObject), "animaSound", UI("animaSound", unlock, typeof(AudioSource)).GetComponent<AudioSource>());
+                "freeText", Hidden(Label("unlockTextFirst", unlock).gameObject), "animaSound", Sound("animaSound", unlock));
             Wire(unlockBall.GetComponent<ThemeUnlockBallAnimation>(), "machineAnimation", unlockAnimation, "okButton", okButton,
                 "particles", unlockBall.GetComponent<ParticleSystem>(), "rewardBall", reward,
-                "openingSound", UI("openingSound", unlock, typeof(AudioSource)).GetComponent<AudioSource>());
+                "openingSound", Sound("openingSound", unlock));
 
             GameObject themes = Hidden(UI("themeSelectionScreen", canvas));
             Label("themesHeader", themes);

@@ -8,7 +8,6 @@ using System.Linq;
 
 namespace UnityEngine {
     public class Camera : Behaviour {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main {

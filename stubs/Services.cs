@@ -27,10 +27,7 @@ namespace UnityEngine {
 
 namespace UnityEngine.SocialPlatforms {
     public class LocalUser {
-        public bool authenticated { get; private set; }
-
         public void Authenticate(Action<bool> callback) {
-            authenticated = true;
             Console.WriteLine("sign-in: user authenticated");
             callback(true);
         }
