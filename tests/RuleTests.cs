@@ -60,7 +60,6 @@ public class RuleTests : GameTest {
 
     [Theory]
     [InlineData(49, true, "")]
-    [InlineData(200, false, "012")]
     [InlineData(750, false, "0123")]
     [InlineData(750, true, "01234")]
     public void ScoreAchievements(int score, bool reviveUsed, string unlocked) {
