@@ -1,11 +1,16 @@
-using System;
-using System.IO;
-using System.Reflection;
-using Bumperball.Managers;
-using Host;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
+global using System;
+global using System.IO;
+global using System.Linq;
+global using System.Reflection;
+global using Bumperball.Controllers;
+global using Bumperball.Managers;
+global using Bumperball.Services;
+global using Bumperball.UI.ThemeSelection;
+global using Host;
+global using UnityEngine;
+global using UnityEngine.Purchasing;
+global using UnityEngine.UI;
+global using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 

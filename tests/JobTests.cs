@@ -1,15 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-using Bumperball.Controllers;
-using Bumperball.Managers;
-using Bumperball.Services;
-using Bumperball.UI.ThemeSelection;
-using Host;
-using UnityEngine;
-using UnityEngine.Purchasing;
-using UnityEngine.UI;
-using Xunit;
 
 // One test for each job of shared/JOBS.md, run from where the job starts.
 public class JobTests : GameTest {

@@ -1,18 +1,6 @@
-using System;
 using System.Globalization;
-using System.IO;
-using System.Linq;
 using System.Xml.Linq;
-using Bumperball.Controllers;
-using Bumperball.Managers;
-using Bumperball.Services;
 using Bumperball.UI.GameOver;
-using Bumperball.UI.ThemeSelection;
-using Host;
-using UnityEngine;
-using UnityEngine.Purchasing;
-using UnityEngine.UI;
-using Xunit;
 
 // The rules, branches and error paths that the jobs rest on.
 public class RuleTests : GameTest {
