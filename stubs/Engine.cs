@@ -236,7 +236,9 @@ namespace UnityEngine {
 
         // A prefab is an asset, not part of the scene: it gets no messages and is only copied.
         public static GameObject Prefab(GameObject prefab) {
-            objects.RemoveAll(obj => prefab.Tree().Contains(obj));
+            foreach (GameObject part in prefab.Tree()) {
+                objects.Remove(part);
+            }
             return prefab;
         }
 
@@ -252,10 +254,14 @@ namespace UnityEngine {
             }
         }
 
+        // The components of the active objects.
+        internal static List<T> Active<T>() {
+            return objects.Where(obj => obj.activeInHierarchy).SelectMany(obj => obj.GetComponents<T>()).ToList();
+        }
+
         // Sends the message to each enabled behaviour of the active objects that is due for it.
         private static void Each(Func<MonoBehaviour, bool> due, string message) {
-            var behaviours = objects.Where(obj => obj.activeInHierarchy).SelectMany(obj => obj.GetComponents<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour behaviour in behaviours) {
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>()) {
                 if (behaviour.enabled && behaviour.gameObject.activeInHierarchy && due(behaviour)) {
                     behaviour.Call(message);
                 }

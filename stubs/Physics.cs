@@ -68,16 +68,12 @@ namespace UnityEngine {
             touching.Clear();
         }
 
-        private static List<T> Active<T>() where T : Component {
-            return Engine.objects.Where(obj => obj.activeInHierarchy).SelectMany(obj => obj.GetComponents<T>()).ToList();
-        }
-
         public static Collider2D OverlapPoint(Vector2 point) {
-            return Active<Collider2D>().FirstOrDefault(collider => collider.enabled && collider.Contains(point));
+            return Engine.Active<Collider2D>().FirstOrDefault(collider => collider.enabled && collider.Contains(point));
         }
 
         internal static void Step(float deltaTime) {
-            foreach (Rigidbody2D body in Active<Rigidbody2D>().Where(body => !body.isKinematic)) {
+            foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>().Where(body => !body.isKinematic)) {
                 body.velocity += gravity * deltaTime;
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
 
@@ -85,7 +81,7 @@ namespace UnityEngine {
                 if (circle == null || !circle.enabled) {
                     continue;
                 }
-                foreach (Collider2D other in Active<Collider2D>().Where(other => other.enabled && other.gameObject != body.gameObject)) {
+                foreach (Collider2D other in Engine.Active<Collider2D>().Where(other => other.enabled && other.gameObject != body.gameObject)) {
                     Vector2 normal;
                     var pair = new KeyValuePair<Collider2D, Collider2D>(circle, other);
                     if (!other.Touches(circle, out normal)) {
