@@ -135,7 +135,7 @@ namespace Host {
             Button(title, "playButton");
             Button(title, "themesButton");
             Button(title, "optionsButton");
-            Button(title, "leaderboardsButton");
+            Button(title, "leaderboardsButton").AddComponent<LeaderboardsButton>();
             UI("titleBall", title, typeof(Image), typeof(Animator), typeof(TitleBallAnimation));
 
             GameObject options = Hidden(UI("optionsScreen", canvas));

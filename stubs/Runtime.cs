@@ -2,6 +2,7 @@
 // resources (art is missing: sprites and clips are blank placeholders), renderers, animator, audio, logging.
 // What a player would see or hear prints one short line.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,9 +54,21 @@ namespace UnityEngine {
         public static bool GetMouseButtonUp(int button) { return button == 0 && released; }
     }
 
-    // Kept in memory.
+    // Kept in memory; the host reads them from a file and writes them back, as the device keeps them between runs.
     public static class PlayerPrefs {
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        // One key a line: key, type and value, tab-separated. A missing file is a fresh install.
+        public static void Load(string file) {
+            values.Clear();
+            foreach (string[] line in File.Exists(file) ? File.ReadAllLines(file).Select(line => line.Split('\t')) : new string[0][]) {
+                values[line[0]] = Convert.ChangeType(line[2], Type.GetType("System." + line[1]), CultureInfo.InvariantCulture);
+            }
+        }
+
+        public static void Save(string file) {
+            File.WriteAllLines(file, values.Select(entry => entry.Key + "\t" + entry.Value.GetType().Name + "\t" + Convert.ToString(entry.Value, CultureInfo.InvariantCulture)));
+        }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }

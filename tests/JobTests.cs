@@ -50,10 +50,12 @@ public class JobTests : GameTest {
         Start();
         Run("click GameManager StartGame", "down 360 384", "move 360 0");
         Assert.Equal(36, Engine.Objects.Count(obj => obj.name == "Dot(Clone)" && obj.activeSelf));
+        Assert.Contains("new: Dot(Clone) x 37", Output);
         Assert.Equal(1.5f, Vector3.Distance(GameManager.Ball.GetComponent<BallController>().SlingPosition, GameManager.Ball.transform.position), 3);
         Run("up", "wait 0.04");
         Assert.InRange(Ball.velocity.y, 24f, 25f);
         Assert.DoesNotContain(Engine.Objects, obj => obj.name == "Dot(Clone)");
+        Assert.Contains("gone: Dot(Clone) x 37", Output);
         Run("wait 1.5");
         float height = GameManager.Ball.transform.position.y;
         Assert.Equal(((int)height).ToString(), Text("headerScoreText"));
@@ -72,6 +74,7 @@ public class JobTests : GameTest {
         GameObject bumper = Single("Bumper(Clone)");
         Assert.InRange(bumper.transform.position.y - Camera.main.ScreenToWorldPoint(new Vector3(0, 192)).y, -0.1f, 0.1f);
         Assert.Equal(0.3f, bumper.GetComponent<SpriteRenderer>().color.a);
+        Assert.Matches(@"look Bumper\(Clone\): Graphics/Bumpers/Bumper[123]_0, alpha 0.3", Output);
         Assert.False(bumper.GetComponent<CircleCollider2D>().enabled);
         Run("move 500 600");
         Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(500, 0)).x, bumper.transform.position.x, 3);
@@ -221,8 +224,7 @@ public class JobTests : GameTest {
         Transform slider = Find("themeSlider").transform;
         Run("click themeSelectionScreen SetActive true", "wait 0.1");
         Assert.True(Text("themeLabel") == "Pinball" && Shown("selectedImage") && !Shown("equipButton") && !Shown("buyButton"));
-        slider.localPosition -= new Vector3(460, 0);
-        Run("wait 1");
+        Run("drag themeSlider -460", "wait 1");
         Assert.Equal(-40, slider.localPosition.x, 3);
         Assert.True(Text("themeLabel") == "The Ring" && Shown("equipButton") && !Shown("selectedImage") && !Shown("buyButton"));
         Assert.Contains("play characterStart (Sounds/3)", Output);
@@ -232,8 +234,7 @@ public class JobTests : GameTest {
         Assert.True(GameManager.CurrentTheme == 3 && Shown("selectedImage"));
         Run("click GameManager SetTheme 1", "click ThemeSliderController CenterOnSelected");
         Assert.Equal(360, slider.localPosition.x, 3);
-        slider.localPosition -= new Vector3(190, 0);
-        Run("wait 0.5");
+        Run("drag themeSlider -190", "wait 0.5");
         Assert.True(Text("themeLabel") == "Can'ya East Vest" && Shown("buyButton") && !Shown("equipButton"));
     }
 
@@ -269,11 +270,17 @@ public class JobTests : GameTest {
 
     [Fact]
     public void J16_SoundOption() {
-        Start();
-        Run("click soundsOnButton OnClick false");
+        // Two runs of the start that keep their saved data in one file
+        string saved = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Console.SetIn(new StringReader("click soundsOnButton OnClick false"));
+        Session.Main(new[] { saved });
         Assert.True(AudioListener.volume == 0 && PlayerPrefs.GetInt("sounds") == 0);
+        Assert.Contains("sound: volume 0", Output);
+        PlayerPrefs.DeleteAll();
         AudioListener.volume = 1;
-        Session.Start();
+        Console.SetIn(new StringReader(""));
+        Session.Main(new[] { saved });
+        File.Delete(saved);
         Assert.True(AudioListener.volume == 0 && Shown("soundsOffButton") && !Shown("soundsOnButton"));
         Run("click soundsOffButton OnClick true");
         Assert.True(AudioListener.volume == 1 && PlayerPrefs.GetInt("sounds") == 1);
@@ -295,8 +302,8 @@ public class JobTests : GameTest {
     [Fact]
     public void J18_Leaderboards() {
         Start();
-        Run("click LeaderboardsButton OnClick");
-        Assert.Contains("leaderboard: UI shown", Output);
+        Run("click leaderboardsButton OnClick", "click gameOverLeaderboardsButton OnClick");
+        Assert.Equal(2, Output.Split('\n').Count(line => line.Contains("leaderboard: UI shown")));
     }
 
     [Fact]
@@ -313,6 +320,7 @@ public class JobTests : GameTest {
         Image ball = Find("titleBall").GetComponent<Image>();
         Run("click titleBall Play WaitAnimation", "wait 0.02");
         Assert.InRange(int.Parse(ball.sprite.name.Replace("Graphics/Themes/Balls/", "")), 1, 20);
+        Assert.Contains("look titleBall: " + ball.sprite.name + ", alpha 1", Output);
         ball.sprite = null;
         Run("wait 0.1");
         Assert.Null(ball.sprite);
@@ -330,6 +338,7 @@ public class JobTests : GameTest {
             heights.Add(label.anchoredPosition.y);
         }
         Assert.Equal(new[] { 9.1f, 10, 9.1f, 10, 10 }, heights);
+        Assert.Contains("moved playButtonText: height 9.1", Output);
     }
 
     [Fact]
