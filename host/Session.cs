@@ -139,13 +139,13 @@ namespace Host {
         // Objects that appeared or went, were shown or hidden, each changed look, text, text height and the volume.
         private static void Report() {
             Count("gone: ", shown.Keys.Where(obj => !Engine.Objects.Contains(obj)));
-            List<GameObject> added = Engine.Objects.Where(obj => !shown.ContainsKey(obj)).ToList();
-            Count("new: ", added.Where(obj => added.Count(other => other.name == obj.name) > 1));
+            ILookup<string, GameObject> added = Engine.Objects.Where(obj => !shown.ContainsKey(obj)).ToLookup(obj => obj.name);
+            Count("new: ", added.Where(group => group.Count() > 1).SelectMany(group => group));
             foreach (GameObject obj in Engine.Objects) {
                 bool wasShown;
                 string look = Look(obj), before = Look(null, Color.white);
                 if (!shown.TryGetValue(obj, out wasShown)) {
-                    if (added.Count(other => other.name == obj.name) > 1) {
+                    if (added[obj.name].Count() > 1) {
                         continue;
                     }
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "new: {0} at ({1:0.0}, {2:0.0})", obj.name, obj.transform.position.x, obj.transform.position.y));

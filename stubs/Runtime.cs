@@ -60,7 +60,7 @@ namespace UnityEngine {
 
         // One key a line: key, type and value, tab-separated. A missing file is a fresh install.
         public static void Load(string file) {
-            values.Clear();
+            DeleteAll();
             foreach (string[] line in File.Exists(file) ? File.ReadAllLines(file).Select(line => line.Split('\t')) : new string[0][]) {
                 values[line[0]] = Convert.ChangeType(line[2], Type.GetType("System." + line[1]), CultureInfo.InvariantCulture);
             }
