@@ -61,6 +61,12 @@ public class JobTests : GameTest {
         Assert.Equal(((int)height).ToString(), Text("headerScoreText"));
         Assert.InRange(Camera.main.transform.position.y, height - 3.1f, height - 2.9f);
         Assert.Equal(new[] { 0f, 10f, 20f }, Find("Backgrounds").GetComponentsInChildren<SpriteRenderer>().Select(segment => segment.transform.position.y));
+        // A short pull: the last dot shows where the ball is 36 steps after the launch.
+        Session.Start();
+        Run("click GameManager StartGame", "down 360 384", "move 360 320");
+        Vector3 last = Engine.Objects.Where(obj => obj.name == "Dot(Clone)").OrderBy(dot => dot.transform.localScale.x).First().transform.position;
+        Run("up", "wait 0.72");
+        Assert.InRange(Vector3.Distance(last, GameManager.Ball.transform.position), 0f, 0.2f);
     }
 
     [Fact]

@@ -143,7 +143,7 @@ namespace Bumperball.Controllers {
             }
 
             positions[0] = transform.position;
-            Vector2 velocity = ClampVelocity(new Vector2(direction.x, direction.y) * -launchSpeed * force);
+            Vector2 velocity = ClampVelocity(new Vector2(direction.x, direction.y).normalized * -launchSpeed * force);
 
             for (int i = 1; i < dotsNumber; ++i) {
                 float time = i * Time.fixedDeltaTime;

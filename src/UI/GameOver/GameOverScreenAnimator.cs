@@ -67,6 +67,8 @@ namespace Bumperball.UI.GameOver
                     {
                         SetButtonStatus(true);
                         PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins") - PlayerPrefs.GetInt("i_themeUnlockCost"));
+                        coins -= PlayerPrefs.GetInt("i_themeUnlockCost");
+                        currentCoins = coins;
                         UIManager.UnlockNewTheme();
                     }
                     newCoins = 0;

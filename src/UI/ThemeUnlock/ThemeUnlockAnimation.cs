@@ -38,6 +38,11 @@ namespace Bumperball.UI.ThemeUnlock
                 defaultText.SetActive(false);
                 freeText.SetActive(true);
             }
+            else
+            {
+                defaultText.SetActive(true);
+                freeText.SetActive(false);
+            }
                 
 
             rewardBall.SetTheme(themeId);
