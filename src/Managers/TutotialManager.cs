@@ -139,7 +139,7 @@ namespace Bumperball.Managers
 			}
 		}
 
-		private IEnumerator InptuLocker()
+		private IEnumerator InputLocker()
 		{
 			yield return new WaitForFixedUpdate();
 

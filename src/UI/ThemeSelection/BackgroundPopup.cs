@@ -18,10 +18,10 @@ namespace Bumperball.UI.ThemeSelection
         {
             popupBackground.rectTransform.sizeDelta = popupBackground.canvas.GetComponent<RectTransform>().sizeDelta;
             StopAllCoroutines();
-            StartCoroutine(PopupCouroutine(themeId));
+            StartCoroutine(PopupCoroutine(themeId));
         }
 
-        private IEnumerator PopupCouroutine(int themeId)
+        private IEnumerator PopupCoroutine(int themeId)
         {
             mask.sizeDelta = new Vector2(0, 0);
             popupBackground.sprite = Resources.Load<Sprite>("Graphics/Themes/Backgrounds/" + themeId.ToString() + "F");

@@ -13,7 +13,7 @@ namespace Bumperball.UI.ThemeSelection
         float screenCenter;
         float relativeDistance;
         float defaultPositionX;
-        RectTransform rectTracnsform;
+        RectTransform rectTransform;
         Image image;
 
         public int ThemeId { get { return themeId; } }
@@ -25,8 +25,8 @@ namespace Bumperball.UI.ThemeSelection
             image = GetComponent<Image>();
             screenCenter = Screen.width / 2;
             relativeDistance = screenCenter * 1.5f;
-            rectTracnsform = GetComponent<RectTransform>();
-            defaultPositionX = rectTracnsform.position.x;
+            rectTransform = GetComponent<RectTransform>();
+            defaultPositionX = rectTransform.position.x;
         }
 
         // Update is called once per frame
@@ -41,12 +41,12 @@ namespace Bumperball.UI.ThemeSelection
                 image.color = new Color(0.25f, 0.25f, 0.25f, 1);
             }
 
-            float scaleFactor = ((relativeDistance - Mathf.Abs(rectTracnsform.position.x - screenCenter)) / relativeDistance);
-            rectTracnsform.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
+            float scaleFactor = ((relativeDistance - Mathf.Abs(rectTransform.position.x - screenCenter)) / relativeDistance);
+            rectTransform.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
 
-            var newPosition = rectTracnsform.localPosition;
+            var newPosition = rectTransform.localPosition;
             newPosition.y = 75 * (1 - scaleFactor) - 30;
-            rectTracnsform.localPosition = newPosition;
+            rectTransform.localPosition = newPosition;
         }
     }
 }
