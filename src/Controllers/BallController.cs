@@ -138,7 +138,7 @@ namespace Bumperball.Controllers {
             if (dots == null) {
                 dots = new GameObject[dotsNumber];
                 for (int i = 0; i < dotsNumber; ++i) {
-                    dots[i] = Instantiate(dotPrefab, new Vector3(0, 0), Quaternion.identity) as GameObject;
+                    dots[i] = Instantiate(dotPrefab, new Vector3(0, 0), Quaternion.identity);
                 }
             }
 

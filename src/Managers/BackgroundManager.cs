@@ -48,7 +48,7 @@ namespace Bumperball.Managers {
         }
 
         private void CreateBackgroundSegment() {
-            GameObject background = Instantiate(backgroundPrefab, nextSegmentPosition, Quaternion.identity) as GameObject;
+            GameObject background = Instantiate(backgroundPrefab, nextSegmentPosition, Quaternion.identity);
             SetBackgroundSprite(background);
 
             background.transform.SetParent(backgroundsContainer.transform, false);

@@ -85,7 +85,7 @@ namespace Bumperball.Managers {
                     }
 
                 Vector3 startPosition = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, bumperPositionY));
-                bumper = Instantiate(bumperPrefab, startPosition, Quaternion.identity) as GameObject;
+                bumper = Instantiate(bumperPrefab, startPosition, Quaternion.identity);
 
                 Color bumperColor = bumper.GetComponent<SpriteRenderer>().color;
                 bumperColor.a = 0.3f;
@@ -128,14 +128,12 @@ namespace Bumperball.Managers {
         }
 
         private void SetBumperSprite(bool activated) {
-            int index = selectedBumperSprite;
             int triggered = activated ? 1 : 0;
 
             SpriteRenderer spriteRenderer = bumper.GetComponent<SpriteRenderer>();
-            spriteRenderer.sprite = Resources.LoadAll<Sprite>("Graphics/Bumpers/Bumper" + index)[triggered];
+            spriteRenderer.sprite = Resources.LoadAll<Sprite>("Graphics/Bumpers/Bumper" + selectedBumperSprite)[triggered];
 
-            var spriteBounds = (Vector2)spriteRenderer.sprite.bounds.size;
-            bumper.GetComponent<CircleCollider2D>().radius = spriteBounds.x / 2;
+            bumper.GetComponent<CircleCollider2D>().radius = spriteRenderer.sprite.bounds.size.x / 2;
         }
     }
 }

@@ -88,7 +88,7 @@ namespace Bumperball.Managers {
 
         private void CreateBall(float height) {
             Vector3 position = Camera.main.transform.position + new Vector3(0, height, 10);
-            ball = Instantiate(ballPrefab, position, Quaternion.identity) as GameObject;
+            ball = Instantiate(ballPrefab, position, Quaternion.identity);
 
             SpriteRenderer ballRenderer = ball.GetComponent<SpriteRenderer>();
             ballRenderer.sprite = Resources.Load<Sprite>("Graphics/Themes/Balls/" + currentTheme);
