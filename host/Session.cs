@@ -141,9 +141,10 @@ namespace Host {
             Count("gone: ", shown.Keys.Where(obj => !Engine.Objects.Contains(obj)));
             ILookup<string, GameObject> added = Engine.Objects.Where(obj => !shown.ContainsKey(obj)).ToLookup(obj => obj.name);
             Count("new: ", added.Where(group => group.Count() > 1).SelectMany(group => group));
+            string blank = Look(null, Color.white);
             foreach (GameObject obj in Engine.Objects) {
                 bool wasShown;
-                string look = Look(obj), before = Look(null, Color.white);
+                string look = Look(obj), before = blank;
                 if (!shown.TryGetValue(obj, out wasShown)) {
                     if (added[obj.name].Count() > 1) {
                         continue;
